@@ -155,7 +155,7 @@ namespace CytaDex
 			this.SortPicker.Focus();
 		}
 
-		void SortChanged(System.Object sender, Xamarin.Forms.TappedEventArgs e)
+		void SortChanged(System.Object sender, Xamarin.Forms.FocusEventArgs e)
 		{
 			if (this.SortPicker.SelectedItem != null)
 			{
