@@ -624,7 +624,7 @@ namespace CytaDex
             // GET method
             string find = "?products=" + Uri.EscapeDataString(jsonCart) + "&plata=" + Uri.EscapeDataString(plataJson) + "&livrare=" + Uri.EscapeDataString(livrareJson) + "&tipcomanda=" + tipcomanda;
             System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
-            var response = await client.GetAsync("https://shop.example/mobile/rest/save_cart.php" + find);
+            var response = await client.GetAsync(REST.Server + "save_cart.php" + find);
             // The status code is not checked; any reply body is used as the order number or card
             // payment URL.
             var result = await response.Content.ReadAsStringAsync();

@@ -37,7 +37,7 @@ namespace CytaDex
             string userString = user.Text; //userString = userEntry value.
             string passString = pass.Text; //passString = passEntry value.
                                            //Building Rest URL.
-            var url = "https://shop.example/mobile/rest/login.php?password=" + Uri.EscapeDataString(passString ?? "") + "&email=" + Uri.EscapeDataString(userString ?? "");
+            var url = REST.Server + "login.php?password=" + Uri.EscapeDataString(passString ?? "") + "&email=" + Uri.EscapeDataString(userString ?? "");
             var client = new HttpClient();
             var response = await client.GetAsync(url); //Calling url to get the http response.
             var content = await response.Content.ReadAsStringAsync(); //Converting http response to string.

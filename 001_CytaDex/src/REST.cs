@@ -21,6 +21,12 @@ namespace CytaDex
 
         private Random random = new Random();
 
+        /// <summary>
+        /// The service's address, read by every request of the app; CYTADEX_REST from the
+        /// environment replaces the shop's own.
+        /// </summary>
+        public static readonly string Server = Environment.GetEnvironmentVariable("CYTADEX_REST") ?? "https://www.shop.example/mobile/rest/";
+
         public REST(string file, string query)
         {
             // The offline alert only warns; the instance is still built and its requests still
@@ -37,7 +43,7 @@ namespace CytaDex
         {
              rand = random.Next();
             // The random number changes the URL on every call, so a cached reply is not reused.
-            var url = "https://www.shop.example/mobile/rest/" + _file + ".php?rand=" + rand.ToString() + "&" + _query
+            var url = Server + _file + ".php?rand=" + rand.ToString() + "&" + _query
                 ;
             try
             {
@@ -141,7 +147,7 @@ namespace CytaDex
         public async Task<string> GetJson(string file)
         {
             rand = random.Next();
-            var url = "https://www.shop.example/mobile/rest/" + file + ".php?rand=" + rand.ToString();
+            var url = Server + file + ".php?rand=" + rand.ToString();
 
             HttpClient client = new HttpClient();
 

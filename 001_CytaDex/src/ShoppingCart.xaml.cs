@@ -334,7 +334,7 @@ namespace CytaDex
             foreach (SC p in App.SCitems)
             {
                 WebClient client = new WebClient();
-                string content = client.DownloadString("https://shop.example/mobile/rest/product.php?id=" + p.Id);
+                string content = client.DownloadString(REST.Server + "product.php?id=" + p.Id);
                 List<Products> post = JsonConvert.DeserializeObject<List<Products>>(content);
                 foreach (var post2 in post)
                 {
@@ -348,7 +348,7 @@ namespace CytaDex
             HttpClient htttpClient = new HttpClient();
             // totalCost.ToString() uses the current culture, so the decimal separator sent can
             // differ by device.
-            var response = await htttpClient.GetAsync("https://shop.example/mobile/rest/cost_transport.php?cost=" + totalCost.ToString());
+            var response = await htttpClient.GetAsync(REST.Server + "cost_transport.php?cost=" + totalCost.ToString());
             var jsonContent = await response.Content.ReadAsStringAsync();
             // The response body is returned unparsed and shown directly as the transport cost
             // text.
