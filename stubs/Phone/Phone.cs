@@ -231,9 +231,9 @@ namespace Phone
             pages.Add(page);
             switch (page)
             {
-                case MasterDetailPage md:
+                case FlyoutPage md:
                     if (md.IsPresented)
-                        AddPage(md.Master, pages);
+                        AddPage(md.Flyout, pages);
                     AddPage(md.Detail, pages);
                     break;
                 case NavigationPage nav:
@@ -249,6 +249,17 @@ namespace Phone
         /// came into it.</summary>
         void Track()
         {
+            // Every page the app holds has its views on the phone, under a modal one too; an
+            // alert a page asks for shows only then.
+            var app = Application.Current;
+            if (app?.MainPage != null)
+                foreach (var root in app.MainPage.Navigation.ModalStack.Prepend(app.MainPage))
+                {
+                    var held = new List<Page>();
+                    AddPage(root, held);
+                    foreach (var page in held)
+                        page.IsPlatformEnabled = true;
+                }
             var now = PagesInView();
             if (now.SequenceEqual(shown))
                 return;
@@ -291,8 +302,8 @@ namespace Phone
                 lines.Add(Number(item) + "toolbar: " + item.Text);
             switch (page)
             {
-                case MasterDetailPage md:
-                    DrawPage(md.IsPresented ? md.Master : md.Detail, lines);
+                case FlyoutPage md:
+                    DrawPage(md.IsPresented ? md.Flyout : md.Detail, lines);
                     break;
                 case NavigationPage nav:
                     DrawPage(nav.CurrentPage, lines);
@@ -336,7 +347,8 @@ namespace Phone
             switch (view)
             {
                 case Label label:
-                    lines.Add(tap + LabelText(label));
+                    if (tap != "" || LabelText(label).Trim() != "")
+                        lines.Add(tap + LabelText(label));
                     break;
                 case Button button:
                     lines.Add(Number(button) + "(" + button.Text + ")");
