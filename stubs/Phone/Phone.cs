@@ -253,7 +253,7 @@ namespace Phone
             // alert a page asks for shows only then.
             var app = Application.Current;
             if (app?.MainPage != null)
-                foreach (var root in app.MainPage.Navigation.ModalStack.Prepend(app.MainPage))
+                foreach (var root in new[] { app.MainPage }.Concat(app.MainPage.Navigation.ModalStack))
                 {
                     var held = new List<Page>();
                     AddPage(root, held);
