@@ -24,6 +24,7 @@ namespace Phone
         List<Page> shown = new List<Page>();
         List<object> targets = new List<object>();
         HashSet<Element> drawn;
+        CarouselPage carousel;
 
         public MainLoop Loop { get; } = new MainLoop();
         public List<string> Alerts { get; } = new List<string>();
@@ -109,6 +110,8 @@ namespace Phone
             }
             if (verb == "back")
                 Back();
+            else if (verb == "page" && carousel != null && int.TryParse(parts.Length > 1 ? parts[1] : "", out var p) && p >= 1 && p <= carousel.Children.Count)
+                carousel.CurrentPage = carousel.Children[p - 1];
             else if (parts.Length > 1 && int.TryParse(parts[1], out var n) && n >= 1 && n <= targets.Count)
             {
                 var target = targets[n - 1];
@@ -172,13 +175,6 @@ namespace Phone
                         picker.SelectedIndex = picker.Items.IndexOf(text);
                         ((IVisualElementController)picker).SetValueFromRenderer(IsFocusedKey, true);
                         ((IVisualElementController)picker).SetValueFromRenderer(IsFocusedKey, false);
-                        return true;
-                    }
-                    return false;
-                case "page":
-                    if (target is Tuple<CarouselPage, int> page)
-                    {
-                        page.Item1.CurrentPage = page.Item1.Children[page.Item2];
                         return true;
                     }
                     return false;
@@ -277,6 +273,7 @@ namespace Phone
         {
             targets = new List<object>();
             drawn = new HashSet<Element>();
+            carousel = null;
             var lines = new List<string>();
             var popups = PopupNavigation.Instance.PopupStack;
             var app = Application.Current;
@@ -308,11 +305,10 @@ namespace Phone
                 case NavigationPage nav:
                     DrawPage(nav.CurrentPage, lines);
                     break;
-                case CarouselPage carousel:
-                    var index = carousel.Children.IndexOf(carousel.CurrentPage);
-                    var numbers = carousel.Children.Select((p, i) => Number(Tuple.Create(carousel, i)).Trim());
-                    lines.Add("pages: " + string.Join(" ", numbers) + " (showing " + (index + 1) + ")");
-                    DrawPage(carousel.CurrentPage, lines);
+                case CarouselPage swiped:
+                    carousel = swiped;
+                    lines.Add("page " + (swiped.Children.IndexOf(swiped.CurrentPage) + 1) + " of " + swiped.Children.Count);
+                    DrawPage(swiped.CurrentPage, lines);
                     break;
                 case ContentPage content:
                     Draw(content.Content, lines);

@@ -187,5 +187,214 @@ namespace CytaDex.Tests
             Assert.Equal(new[] { (10, 2), (2, 1) }, App.SCitems.Select(i => (i.Id, i.Q)));
             Assert.Contains("image cart_icon.png\n[6] 2", screen.Text);
         }
+    
+        [Fact]
+        public void FavouritesAddListOpenAndRemove()
+        {
+            var screen = Screen.Home();
+            screen.Tap("Minicentrifuga MiniSpin");
+            screen.WaitFor("(Adauga in cos)");
+            screen.Tap("(Favorite)");
+            Assert.Contains("[alert] Favorite: Produsul a fost adaugat la favorite! (OK)", screen.Phone.Alerts);
+            Assert.Contains("image favorites.png\n[4] 1", screen.Text);
+
+            screen.Tap("image favorites.png");
+            var favourites = screen.WaitFor("Pret: 3950.00RON(TVA inclus)");
+            Assert.Contains("Favorite", favourites);
+            screen.Tap("Minicentrifuga MiniSpin");
+            screen.WaitFor("Cod produs: EPMINI");
+            screen.Do("back");
+            screen.WaitFor("Pret: 3950.00RON");
+            screen.Tap("image trash.png");
+            Assert.DoesNotContain("Minicentrifuga", screen.Text);
+            Assert.Empty(App.FAVitems);
+        }
+
+        [Fact]
+        public void CartLinesTotalTransportRemoveRecalculateAndEmpty()
+        {
+            var screen = Screen.Home();
+            App.SCitems.Add(new SC { Id = 1, Q = 2 });
+            App.SCitems.Add(new SC { Id = 13, Q = 1 });
+            screen.Tap("image burger.png");
+            screen.Tap("Comanda Mea");
+            var cart = screen.WaitFor("(Finalizeaza Comanda)");
+            Assert.Contains("18.50 RON x 2 buc.", cart);
+            Assert.Contains("TOTAL: 43.5 RON\nTransport: 20 RON", cart);
+
+            screen.Tap("image trash.png", 2);
+            Assert.Contains("TOTAL: 37 RON", screen.Text);
+            Assert.Contains("(Recalculare Cos)", screen.Text);
+            Assert.DoesNotContain("(Finalizeaza Comanda)", screen.Text);
+
+            screen.Type("entry: 2", "10");
+            screen.Tap("(Recalculare Cos)");
+            Assert.Contains("TOTAL: 185 RON\nTransport: 0 RON", screen.WaitFor("TOTAL"));
+
+            screen.Tap("image trash.png");
+            screen.Tap("(Recalculare Cos)");
+            Assert.Contains("Cosul de cumparaturi este gol.", screen.WaitFor("Cosul de cumparaturi este gol."));
+        }
+
+        [Fact]
+        public void OrderRefusesMissingBillingThenSavesEmptiesTheCartAndGoesHome()
+        {
+            var screen = Screen.Home();
+            App.SCitems.Add(new SC { Id = 1, Q = 2 });
+            screen.Tap("image cart_icon.png");
+            screen.WaitFor("(Finalizeaza Comanda)");
+            screen.Tap("(Finalizeaza Comanda)");
+            screen.WaitFor("page 1 of 4");
+            screen.Do("page 4");
+            var confirm = screen.WaitFor("( Confirma Comanda )");
+            Assert.Contains("Total Comanda: 37 RON", confirm);
+            Assert.Contains("Disc. Comanda App: -1.85 RON", confirm);
+            Assert.Contains("Transport: 20 RON", confirm);
+
+            screen.Tap("( Confirma Comanda )");
+            Assert.Contains("[alert] Informatii insuficiente: Va rugam completati toate datele de facturare! (OK)", screen.Phone.Alerts);
+            Assert.Contains("Detalii Facturare", screen.Text);
+
+            screen.Tap("Persoana Juridica");
+            Assert.Contains("entry: (CUI)", screen.Text);
+            foreach (var (field, value) in new[] { ("Email", "nou@cytadex.example"), ("Nume", "Ionescu"), ("Prenume", "Ana"), ("Telefon", "0722000000"), ("Adresa", "Str. Mare 1"), ("Oras", "Iasi") })
+                screen.Type("entry: (" + field + ")", value);
+            screen.Pick("picker", "Iasi");
+            screen.Do("page 3");
+            screen.Tap("(Foloseste Adresa de Facturare)");
+            Assert.Contains("entry: Str. Mare 1", screen.Text);
+            screen.Do("page 4");
+            screen.Tap("Plata cu cardul");
+            Assert.Contains("Disc. Plata Card: -0.7 RON", screen.Text);
+            screen.Tap("Plata la livrare");
+            screen.Tap("( Confirma Comanda )");
+            var home = screen.WaitFor("Cele mai noi produse");
+            Assert.Contains(screen.Phone.Alerts, a => a.StartsWith("[alert] Comanda: Comanda cu nr. #") && a.EndsWith(" a fost creata! (OK)"));
+            Assert.Empty(App.SCitems);
+            Assert.Contains("image cart_icon.png\n[8] 0", home);
+
+            var orders = new System.Net.WebClient().DownloadString(Screen.Server.Url + "customer_orders.php?email=nou@cytadex.example");
+            Assert.Contains("\"Nr_produse\":2,\"Value\":37.00", orders);
+        }
+
+        [Fact]
+        public void CardOrderOpensThePaymentPage()
+        {
+            var screen = Screen.Home();
+            App.SCitems.Add(new SC { Id = 30, Q = 2 });
+            screen.Tap("image cart_icon.png");
+            screen.WaitFor("(Finalizeaza Comanda)");
+            screen.Tap("(Finalizeaza Comanda)");
+            screen.WaitFor("page 1 of 4");
+            screen.Do("page 2");
+            foreach (var (field, value) in new[] { ("Email", "card@cytadex.example"), ("Nume", "Pop"), ("Prenume", "Dan"), ("Telefon", "0733000000"), ("Adresa", "Str. Mica 2"), ("Oras", "Arad") })
+                screen.Type("entry: (" + field + ")", value);
+            screen.Pick("picker", "Arad");
+            screen.Do("page 4");
+            Assert.Contains("Transport: 0 RON", screen.WaitFor("( Confirma Comanda )"));
+            screen.Tap("Plata cu cardul");
+            screen.Tap("( Confirma Comanda )");
+            screen.WaitFor("Cele mai noi produse");
+            Assert.Matches(@"\[opens\] https://www\.payments-portal\.example/mobile/Mobilpay/cardRedirect\.php\?OrderId=\d+", screen.Output.ToString());
+        }
+
+        [Fact]
+        public void AccountLoginWrongPasswordLogoutResetAndRegister()
+        {
+            var screen = Screen.Home();
+            screen.Tap("image burger.png");
+            screen.Tap("Contul meu");
+            screen.WaitFor("(Login)");
+            screen.Type("entry: (Email)", "client@cytadex.example");
+            screen.Type("entry: (Parola)", "gresit");
+            screen.Tap("(Login)");
+            Assert.Contains("[alert] Login: Email sau parola gresite! (Ok)", screen.Phone.Alerts);
+
+            screen.Type("entry: *", "parola123");
+            screen.Tap("(Login)");
+            Assert.Contains("Sunteti logat cu: client@cytadex.example", screen.WaitFor("Sunteti logat cu"));
+            screen.Tap("(LogOut)");
+            screen.WaitFor("Cele mai noi produse");
+
+            screen.Tap("image burger.png");
+            screen.Tap("Contul meu");
+            screen.WaitFor("(Login)");
+            screen.Tap("(Reseteaza Parola)");
+            screen.Type("entry: ()", "client@cytadex.example");
+            screen.Tap("(Reseteaza)");
+            Assert.Contains("[alert] Reset: Un email pentru resetarea parolei a fost trimis la client@cytadex.example. (OK)", screen.Phone.Alerts);
+
+            screen.Tap("(Creeaza Cont)");
+            screen.WaitFor("(Telefon)");
+            foreach (var (field, value) in new[] { ("Email", "nou.cont@cytadex.example"), ("Parola", "secret1"), ("Nume", "Vasile"), ("Prenume", "Maria"), ("Telefon", "0744000000") })
+                screen.Type("entry: (" + field + ")", value);
+            screen.Tap("(Creeaza Cont)");
+            Assert.Contains("[alert] Cont: OK (Ok)", screen.Phone.Alerts);
+            screen.WaitFor("(Login)");
+            screen.Type("entry: (Email)", "nou.cont@cytadex.example");
+            screen.Type("entry: (Parola)", "secret1");
+            screen.Tap("(Login)");
+            Assert.Contains("Sunteti logat cu: nou.cont@cytadex.example", screen.WaitFor("Sunteti logat cu"));
+        }
+
+        [Fact]
+        public void OrderHistoryAndAnOrdersItems()
+        {
+            var screen = Screen.Home();
+            screen.Tap("image burger.png");
+            screen.Tap("Contul meu");
+            screen.WaitFor("(Login)");
+            screen.Type("entry: (Email)", "client@cytadex.example");
+            screen.Type("entry: (Parola)", "parola123");
+            screen.Tap("(Login)");
+            screen.WaitFor("Istoric Comenzi");
+            screen.Tap("Istoric Comenzi");
+            var orders = screen.WaitFor("Comanda: 10001");
+            Assert.Contains("Produse: 3 buc", orders);
+            Assert.Contains("Status: Livrata", orders);
+            screen.Tap("Comanda: 10001");
+            var items = screen.WaitFor("Balon cotat clasa A 500 ml");
+            Assert.Contains("Cantitate: 2 buc", items);
+            Assert.Contains("Pret: 39.90 RON", items);
+        }
+
+        [Fact]
+        public void ContactAndDeliveryLinksHeaderPhoneBackAndHome()
+        {
+            var screen = Screen.Home();
+            screen.Tap("image phoneicon.png");
+            screen.Tap("image burger.png");
+            screen.Tap("Contact");
+            screen.WaitFor("Detalii Contact");
+            screen.Tap("0700 000 001");
+            screen.Tap("tehnic@company.example");
+            screen.Tap("image burger.png");
+            screen.Tap("Informatii Livrare");
+            screen.WaitFor("Livrarea comenzilor");
+            screen.Tap("021 000 00 00");
+            var opened = screen.Output.ToString();
+            foreach (var address in new[] { "tel:0700000000", "tel:0700000001", "mailto:tehnic@company.example", "tel:0210000000" })
+                Assert.Contains("[opens] " + address, opened);
+
+            screen.Tap("image burger.png");
+            screen.Tap("Categorii Produse");
+            screen.WaitFor("Reactivi");
+            screen.Tap("Reactivi");
+            screen.WaitFor("Solventi");
+            screen.Tap("image back.png");
+            Assert.Contains("Sticlarie de laborator", screen.WaitFor("Reactivi"));
+            screen.Tap("Reactivi");
+            screen.WaitFor("Solventi");
+            screen.Tap("image home.png");
+            screen.WaitFor("Cele mai noi produse");
+        }
+
+        [Fact]
+        public void OfflinePhoneWarns()
+        {
+            var screen = new Screen(Xamarin.Essentials.NetworkAccess.None);
+            screen.WaitFor("Produse cu livrare in 24h");
+            Assert.Contains("[alert] Internet: Aplicatia nu se poate conecta la internet. (OK)", screen.Phone.Alerts);
+        }
     }
 }

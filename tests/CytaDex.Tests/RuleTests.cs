@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xunit;
 
@@ -47,6 +48,42 @@ namespace CytaDex.Tests
         {
             Assert.Equal("05-3-2024", new Comenzi { Data = new DateTime(2024, 3, 5, 14, 30, 0) }.DateOnly);
             Assert.Equal("21-11-2025", new Comenzi { Data = new DateTime(2025, 11, 21) }.DateOnly);
+        }
+    
+        [Fact]
+        public void CartMergesLinesAndAddsEachTickedAccessoryOnce()
+        {
+            var screen = Screen.Home();
+            screen.Tap("Micropipeta Research plus 100-");
+            screen.WaitFor("(Adauga in cos)");
+            screen.Tap("[ ]", 2);
+            screen.Type("entry: 1", "2");
+            screen.Tap("(Adauga in cos)");
+            screen.Type("entry: 2", "1");
+            screen.Tap("(Adauga in cos)");
+            Assert.Equal(new[] { (10, 3), (2, 2) }, App.SCitems.Select(i => (i.Id, i.Q)));
+
+            // A quantity that is not a number skips the product, not the ticked accessories.
+            screen.Type("entry: 1", "doi");
+            screen.Tap("(Adauga in cos)");
+            Assert.Equal(new[] { (10, 3), (2, 3) }, App.SCitems.Select(i => (i.Id, i.Q)));
+        }
+
+        [Fact]
+        public void EmptySubcategoryAnswersNullAndBackClosesListAndFilters()
+        {
+            var screen = Screen.Home();
+            screen.Tap("Navigheaza dupa categorii");
+            screen.WaitFor("Aparatura de laborator");
+            screen.Tap("Aparatura de laborator");
+            screen.WaitFor("Etuve");
+            screen.Tap("Etuve");
+            Assert.Contains("Nu a fost gasit nici un produs care sa se potriveasca criteriilor de cautare.", screen.WaitFor("Nu a fost gasit"));
+
+            screen.Tap("image back.png");
+            var subcategories = screen.WaitFor("Centrifuge");
+            Assert.Contains("Etuve", subcategories);
+            Assert.DoesNotContain("(Filtreaza)", subcategories);
         }
     }
 }
