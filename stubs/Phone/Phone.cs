@@ -293,16 +293,20 @@ namespace Phone
             return "[" + targets.Count + "] ";
         }
 
-        void DrawPage(Page page, List<string> lines)
+        /// <summary>Toolbar items show in a navigation bar: those of the pages above it and of
+        /// the page it heads, when that page keeps the bar.</summary>
+        void DrawPage(Page page, List<string> lines, List<ToolbarItem> toolbar = null)
         {
-            foreach (var item in page.ToolbarItems)
-                lines.Add(Number(item) + "toolbar: " + item.Text);
+            toolbar = (toolbar ?? new List<ToolbarItem>()).Concat(page.ToolbarItems).ToList();
             switch (page)
             {
                 case FlyoutPage md:
-                    DrawPage(md.IsPresented ? md.Flyout : md.Detail, lines);
+                    DrawPage(md.IsPresented ? md.Flyout : md.Detail, lines, toolbar);
                     break;
                 case NavigationPage nav:
+                    if (NavigationPage.GetHasNavigationBar(nav.CurrentPage))
+                        foreach (var item in toolbar.Concat(nav.CurrentPage.ToolbarItems))
+                            lines.Add(Number(item) + "toolbar: " + item.Text);
                     DrawPage(nav.CurrentPage, lines);
                     break;
                 case CarouselPage swiped:

@@ -271,7 +271,7 @@ namespace CytaDex.Tests
             var home = screen.WaitFor("Cele mai noi produse");
             Assert.Contains(screen.Phone.Alerts, a => a.StartsWith("[alert] Comanda: Comanda cu nr. #") && a.EndsWith(" a fost creata! (OK)"));
             Assert.Empty(App.SCitems);
-            Assert.Contains("image cart_icon.png\n[8] 0", home);
+            Assert.Contains("image cart_icon.png\n[7] 0", home);
 
             var orders = new System.Net.WebClient().DownloadString(Screen.Server.Url + "customer_orders.php?email=nou@cytadex.example");
             Assert.Contains("\"Nr_produse\":2,\"Value\":37.00", orders);
@@ -395,6 +395,43 @@ namespace CytaDex.Tests
             var screen = new Screen(Xamarin.Essentials.NetworkAccess.None);
             screen.WaitFor("Produse cu livrare in 24h");
             Assert.Contains("[alert] Internet: Aplicatia nu se poate conecta la internet. (OK)", screen.Phone.Alerts);
+        }
+    
+        [Fact]
+        public void SignedInOrderUsesSavedAddressesAndShowsInTheHistory()
+        {
+            var screen = Screen.Home();
+            screen.Tap("image burger.png");
+            screen.Tap("Contul meu");
+            screen.WaitFor("(Login)");
+            screen.Type("entry: (Email)", "client@cytadex.example");
+            screen.Type("entry: (Parola)", "parola123");
+            screen.Tap("(Login)");
+            screen.WaitFor("Istoric Comenzi");
+            App.SCitems.Add(new SC { Id = 27, Q = 1 });
+            screen.Tap("image cart_icon.png");
+            screen.WaitFor("(Finalizeaza Comanda)");
+            screen.Tap("(Finalizeaza Comanda)");
+            screen.WaitFor("page 1 of 4");
+            var billing = screen.Do("page 2");
+            Assert.Contains("entry: client@cytadex.example", billing);
+            Assert.Contains("picker : Cluj", billing);
+            var delivery = screen.Do("page 3");
+            Assert.Contains("entry: Str. Lalelelor 10", delivery);
+            screen.Pick("picker Adrese Salvate", "Bucuresti-Str. Fabricii 3");
+            Assert.Contains("entry: Str. Fabricii 3", screen.Text);
+            Assert.Contains("picker : Bucuresti", screen.Text);
+            screen.Do("page 4");
+            screen.Tap("Plata cu ridicare de la sediu");
+            screen.Tap("( Confirma Comanda )");
+            screen.WaitFor("Cele mai noi produse");
+
+            screen.Tap("image burger.png");
+            screen.Tap("Contul meu");
+            screen.Tap("Istoric Comenzi");
+            screen.WaitFor("Comanda: 10001");
+            screen.Tap("Comanda: ", 1);
+            Assert.Contains("Minicentrifuga MiniSpin", screen.WaitFor("Cantitate: 1 buc"));
         }
     }
 }
