@@ -381,18 +381,8 @@ namespace Phone
                     for (int i = 0; i < cells.Count; i++)
                         lines.Add(Number(Tuple.Create(list, i)) + CellText(cells[i]));
                     break;
-                case ScrollView scroll:
-                    Draw(scroll.Content, lines);
-                    break;
-                case ContentView contentView:
-                    Draw(contentView.Content, lines);
-                    break;
-                case Grid grid:
-                    foreach (var child in grid.Children.Where(c => !CollapsedRow(grid, c)))
-                        Draw(child, lines);
-                    break;
-                case Layout<View> layout:
-                    foreach (var child in layout.Children)
+                default:
+                    foreach (var child in Children(view))
                         Draw(child, lines);
                     break;
             }
@@ -430,6 +420,8 @@ namespace Phone
                     return new[] { scroll.Content }.Where(c => c != null);
                 case ContentView contentView:
                     return new[] { contentView.Content }.Where(c => c != null);
+                case Grid grid:
+                    return grid.Children.Where(c => !CollapsedRow(grid, c));
                 case Layout<View> layout:
                     return layout.Children;
             }

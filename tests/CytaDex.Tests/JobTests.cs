@@ -96,11 +96,7 @@ namespace CytaDex.Tests
         public void CategoriesSubcategoriesListPagingAndPriceSort()
         {
             var screen = Screen.Home();
-            screen.Tap("Navigheaza dupa categorii");
-            screen.WaitFor("Consumabile");
-            screen.Tap("Consumabile");
-            screen.WaitFor("Pipete si varfuri");
-            screen.Tap("Pipete si varfuri");
+            screen.OpenSubcategory("Consumabile", "Pipete si varfuri");
             var list = screen.WaitFor("Mai multe ...");
             Assert.Equal(10, list.Split('\n').Count(l => l.Contains("(TVA inclus)")));
             screen.Tap("Mai multe ...");
@@ -119,12 +115,7 @@ namespace CytaDex.Tests
         public void FiltersNarrowTheListAndClosingShowsItWhole()
         {
             var screen = Screen.Home();
-            screen.Tap("Navigheaza dupa categorii");
-            screen.WaitFor("Consumabile");
-            screen.Tap("Consumabile");
-            screen.WaitFor("Pipete si varfuri");
-            screen.Tap("Pipete si varfuri");
-            screen.WaitFor("Mai multe ...");
+            screen.OpenSubcategory("Consumabile", "Pipete si varfuri");
             screen.Tap("(Filtre)");
             var filters = screen.WaitFor("(Filtreaza)");
             Assert.Contains("Pret maxim", filters);
@@ -257,8 +248,7 @@ namespace CytaDex.Tests
 
             screen.Tap("Persoana Juridica");
             Assert.Contains("entry: (CUI)", screen.Text);
-            foreach (var (field, value) in new[] { ("Email", "nou@cytadex.example"), ("Nume", "Ionescu"), ("Prenume", "Ana"), ("Telefon", "0722000000"), ("Adresa", "Str. Mare 1"), ("Oras", "Iasi") })
-                screen.Type("entry: (" + field + ")", value);
+            screen.Fill(("Email", "nou@cytadex.example"), ("Nume", "Ionescu"), ("Prenume", "Ana"), ("Telefon", "0722000000"), ("Adresa", "Str. Mare 1"), ("Oras", "Iasi"));
             screen.Pick("picker", "Iasi");
             screen.Do("page 3");
             screen.Tap("(Foloseste Adresa de Facturare)");
@@ -287,8 +277,7 @@ namespace CytaDex.Tests
             screen.Tap("(Finalizeaza Comanda)");
             screen.WaitFor("page 1 of 4");
             screen.Do("page 2");
-            foreach (var (field, value) in new[] { ("Email", "card@cytadex.example"), ("Nume", "Pop"), ("Prenume", "Dan"), ("Telefon", "0733000000"), ("Adresa", "Str. Mica 2"), ("Oras", "Arad") })
-                screen.Type("entry: (" + field + ")", value);
+            screen.Fill(("Email", "card@cytadex.example"), ("Nume", "Pop"), ("Prenume", "Dan"), ("Telefon", "0733000000"), ("Adresa", "Str. Mica 2"), ("Oras", "Arad"));
             screen.Pick("picker", "Arad");
             screen.Do("page 4");
             Assert.Contains("Transport: 0 RON", screen.WaitFor("( Confirma Comanda )"));
@@ -302,12 +291,7 @@ namespace CytaDex.Tests
         public void AccountLoginWrongPasswordLogoutResetAndRegister()
         {
             var screen = Screen.Home();
-            screen.Tap("image burger.png");
-            screen.Tap("Contul meu");
-            screen.WaitFor("(Login)");
-            screen.Type("entry: (Email)", "client@cytadex.example");
-            screen.Type("entry: (Parola)", "gresit");
-            screen.Tap("(Login)");
+            screen.SignIn("client@cytadex.example", "gresit");
             Assert.Contains("[alert] Login: Email sau parola gresite! (Ok)", screen.Phone.Alerts);
 
             screen.Type("entry: *", "parola123");
@@ -326,13 +310,11 @@ namespace CytaDex.Tests
 
             screen.Tap("(Creeaza Cont)");
             screen.WaitFor("(Telefon)");
-            foreach (var (field, value) in new[] { ("Email", "nou.cont@cytadex.example"), ("Parola", "secret1"), ("Nume", "Vasile"), ("Prenume", "Maria"), ("Telefon", "0744000000") })
-                screen.Type("entry: (" + field + ")", value);
+            screen.Fill(("Email", "nou.cont@cytadex.example"), ("Parola", "secret1"), ("Nume", "Vasile"), ("Prenume", "Maria"), ("Telefon", "0744000000"));
             screen.Tap("(Creeaza Cont)");
             Assert.Contains("[alert] Cont: OK (Ok)", screen.Phone.Alerts);
             screen.WaitFor("(Login)");
-            screen.Type("entry: (Email)", "nou.cont@cytadex.example");
-            screen.Type("entry: (Parola)", "secret1");
+            screen.Fill(("Email", "nou.cont@cytadex.example"), ("Parola", "secret1"));
             screen.Tap("(Login)");
             Assert.Contains("Sunteti logat cu: nou.cont@cytadex.example", screen.WaitFor("Sunteti logat cu"));
         }
@@ -341,12 +323,7 @@ namespace CytaDex.Tests
         public void OrderHistoryAndAnOrdersItems()
         {
             var screen = Screen.Home();
-            screen.Tap("image burger.png");
-            screen.Tap("Contul meu");
-            screen.WaitFor("(Login)");
-            screen.Type("entry: (Email)", "client@cytadex.example");
-            screen.Type("entry: (Parola)", "parola123");
-            screen.Tap("(Login)");
+            screen.SignIn("client@cytadex.example", "parola123");
             screen.WaitFor("Istoric Comenzi");
             screen.Tap("Istoric Comenzi");
             var orders = screen.WaitFor("Comanda: 10001");
@@ -401,12 +378,7 @@ namespace CytaDex.Tests
         public void SignedInOrderUsesSavedAddressesAndShowsInTheHistory()
         {
             var screen = Screen.Home();
-            screen.Tap("image burger.png");
-            screen.Tap("Contul meu");
-            screen.WaitFor("(Login)");
-            screen.Type("entry: (Email)", "client@cytadex.example");
-            screen.Type("entry: (Parola)", "parola123");
-            screen.Tap("(Login)");
+            screen.SignIn("client@cytadex.example", "parola123");
             screen.WaitFor("Istoric Comenzi");
             App.SCitems.Add(new SC { Id = 27, Q = 1 });
             screen.Tap("image cart_icon.png");

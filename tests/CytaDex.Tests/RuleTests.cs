@@ -73,11 +73,7 @@ namespace CytaDex.Tests
         public void EmptySubcategoryAnswersNullAndBackClosesListAndFilters()
         {
             var screen = Screen.Home();
-            screen.Tap("Navigheaza dupa categorii");
-            screen.WaitFor("Aparatura de laborator");
-            screen.Tap("Aparatura de laborator");
-            screen.WaitFor("Etuve");
-            screen.Tap("Etuve");
+            screen.OpenSubcategory("Aparatura de laborator", "Etuve");
             Assert.Contains("Nu a fost gasit nici un produs care sa se potriveasca criteriilor de cautare.", screen.WaitFor("Nu a fost gasit"));
 
             screen.Tap("image back.png");

@@ -69,5 +69,33 @@ namespace CytaDex.Tests
         public string Type(string text, string value, int nth = 1) => Do("type " + Number(text, nth) + " " + value);
 
         public string Pick(string text, string value) => Do("pick " + Number(text) + " " + value);
+
+        /// <summary>Types each value into the entry whose placeholder is the field's name.</summary>
+        public void Fill(params (string Field, string Value)[] fields)
+        {
+            foreach (var (field, value) in fields)
+                Type("entry: (" + field + ")", value);
+        }
+
+        public string SignIn(string email, string password)
+        {
+            Tap("image burger.png");
+            Tap("Contul meu");
+            WaitFor("(Login)");
+            Fill(("Email", email), ("Parola", password));
+            Tap("(Login)");
+            return Text;
+        }
+
+        /// <summary>From Home, through the categories to a subcategory's product list.</summary>
+        public string OpenSubcategory(string category, string subcategory)
+        {
+            Tap("Navigheaza dupa categorii");
+            WaitFor(category);
+            Tap(category);
+            WaitFor(subcategory);
+            Tap(subcategory);
+            return WaitFor("Sortare");
+        }
     }
 }
