@@ -232,10 +232,7 @@ namespace CytaDex.Tests
         {
             var screen = Screen.Home();
             App.SCitems.Add(new SC { Id = 1, Q = 2 });
-            screen.Tap("image cart_icon.png");
-            screen.WaitFor("(Finalizeaza Comanda)");
-            screen.Tap("(Finalizeaza Comanda)");
-            screen.WaitFor("page 1 of 4");
+            screen.OpenOrder();
             screen.Do("page 4");
             var confirm = screen.WaitFor("( Confirma Comanda )");
             Assert.Contains("Total Comanda: 37 RON", confirm);
@@ -272,10 +269,7 @@ namespace CytaDex.Tests
         {
             var screen = Screen.Home();
             App.SCitems.Add(new SC { Id = 30, Q = 2 });
-            screen.Tap("image cart_icon.png");
-            screen.WaitFor("(Finalizeaza Comanda)");
-            screen.Tap("(Finalizeaza Comanda)");
-            screen.WaitFor("page 1 of 4");
+            screen.OpenOrder();
             screen.Do("page 2");
             screen.Fill(("Email", "card@cytadex.example"), ("Nume", "Pop"), ("Prenume", "Dan"), ("Telefon", "0733000000"), ("Adresa", "Str. Mica 2"), ("Oras", "Arad"));
             screen.Pick("picker", "Arad");
@@ -381,10 +375,7 @@ namespace CytaDex.Tests
             screen.SignIn("client@cytadex.example", "parola123");
             screen.WaitFor("Istoric Comenzi");
             App.SCitems.Add(new SC { Id = 27, Q = 1 });
-            screen.Tap("image cart_icon.png");
-            screen.WaitFor("(Finalizeaza Comanda)");
-            screen.Tap("(Finalizeaza Comanda)");
-            screen.WaitFor("page 1 of 4");
+            screen.OpenOrder();
             var billing = screen.Do("page 2");
             Assert.Contains("entry: client@cytadex.example", billing);
             Assert.Contains("picker : Cluj", billing);

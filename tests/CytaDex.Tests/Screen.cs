@@ -87,6 +87,15 @@ namespace CytaDex.Tests
             return Text;
         }
 
+        /// <summary>From a page with the header's cart icon, through the cart to the order's first step.</summary>
+        public string OpenOrder()
+        {
+            Tap("image cart_icon.png");
+            WaitFor("(Finalizeaza Comanda)");
+            Tap("(Finalizeaza Comanda)");
+            return WaitFor("page 1 of 4");
+        }
+
         /// <summary>From Home, through the categories to a subcategory's product list.</summary>
         public string OpenSubcategory(string category, string subcategory)
         {
