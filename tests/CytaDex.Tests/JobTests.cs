@@ -131,7 +131,7 @@ namespace CytaDex.Tests
             screen.Do("back");
             screen.Type("slider", "20", 2);
             screen.Tap("(Filtreaza)");
-            Assert.Single(screen.WaitFor("(TVA inclus)").Split('\n').Where(l => l.Contains("(TVA inclus)")));
+            Assert.Single(screen.WaitFor("(TVA inclus)").Split('\n'), l => l.Contains("(TVA inclus)"));
 
             screen.Do("back");
             screen.Tap("image close_circle_button.png");
@@ -260,7 +260,7 @@ namespace CytaDex.Tests
             Assert.Empty(App.SCitems);
             Assert.Contains("image cart_icon.png\n[7] 0", home);
 
-            var orders = new System.Net.WebClient().DownloadString(Screen.Server.Url + "customer_orders.php?email=nou@cytadex.example");
+            var orders = new System.Net.Http.HttpClient().GetStringAsync(Screen.Server.Url + "customer_orders.php?email=nou@cytadex.example").Result;
             Assert.Contains("\"Nr_produse\":2,\"Value\":37.00", orders);
         }
 
