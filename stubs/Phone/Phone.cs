@@ -16,7 +16,6 @@ namespace Phone
 {
     public class Phone
     {
-        static readonly BindablePropertyKey IsFocusedKey = VisualElement.IsFocusedPropertyKey;
         static Phone current;
 
         readonly TextWriter output;
@@ -127,7 +126,6 @@ namespace Phone
                 output.WriteLine("[phone] commands: tap N, type N TEXT, pick N TEXT, page N, back, show, quit");
                 return true;
             }
-            Loop.LastWork = Loop.Now;
             Track();
             Settle();
             return true;
@@ -173,8 +171,8 @@ namespace Phone
                     if (target is Picker picker && picker.Items.Contains(text))
                     {
                         picker.SelectedIndex = picker.Items.IndexOf(text);
-                        ((IVisualElementController)picker).SetValueFromRenderer(IsFocusedKey, true);
-                        ((IVisualElementController)picker).SetValueFromRenderer(IsFocusedKey, false);
+                        ((IVisualElementController)picker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                        ((IVisualElementController)picker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                         return true;
                     }
                     return false;
@@ -209,15 +207,20 @@ namespace Phone
         List<Page> PagesInView()
         {
             var pages = new List<Page>();
-            var app = Application.Current;
-            if (app?.MainPage == null)
+            if (Application.Current?.MainPage == null)
                 return pages;
-            var modals = app.MainPage.Navigation.ModalStack;
-            AddPage(modals.Count > 0 ? modals.Last() : app.MainPage, pages);
+            AddPage(TopPage(), pages);
             var popups = PopupNavigation.Instance.PopupStack;
             if (popups.Count > 0)
                 pages.Add(popups.Last());
             return pages;
+        }
+
+        /// <summary>The top modal page, else the main page.</summary>
+        static Page TopPage()
+        {
+            var main = Application.Current.MainPage;
+            return main.Navigation.ModalStack.LastOrDefault() ?? main;
         }
 
         static void AddPage(Page page, List<Page> pages)
@@ -276,13 +279,7 @@ namespace Phone
             carousel = null;
             var lines = new List<string>();
             var popups = PopupNavigation.Instance.PopupStack;
-            var app = Application.Current;
-            if (popups.Count > 0)
-                DrawPage(popups.Last(), lines);
-            else if (app.MainPage.Navigation.ModalStack.Count > 0)
-                DrawPage(app.MainPage.Navigation.ModalStack.Last(), lines);
-            else
-                DrawPage(app.MainPage, lines);
+            DrawPage(popups.Count > 0 ? popups.Last() : TopPage(), lines);
             LastScreen = string.Join("\n", lines);
             return LastScreen;
         }
@@ -330,7 +327,7 @@ namespace Phone
             if (view is Picker picker && pickers.Add(picker))
                 picker.FocusChangeRequested += (s, e) =>
                 {
-                    ((IVisualElementController)picker).SetValueFromRenderer(IsFocusedKey, e.Focus);
+                    ((IVisualElementController)picker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, e.Focus);
                     e.Result = true;
                 };
             if (view == null || !(view.IsVisible || view.IsFocused) || !drawn.Add(view))

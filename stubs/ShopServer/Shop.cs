@@ -136,7 +136,7 @@ namespace ShopServer
                     return Products(data.Products.Where(p => p.Id == Int("id")));
                 case "product_accessories":
                     var ids = data.Products.Where(p => p.Id == Int("id")).SelectMany(p => p.AccessoryIds);
-                    return Products(ids.Select(id => data.Products.First(p => p.Id == id)));
+                    return Products(ids.Select(Find));
                 case "search":
                     var text = Arg("search").Trim();
                     var found = data.Products.Where(p => text.Length > 0 && (Arg("type") == "producator"
