@@ -87,13 +87,16 @@ namespace CytaDex.Tests
             return Text;
         }
 
-        /// <summary>From a page with the header's cart icon, through the cart to the order's first step.</summary>
+        /// <summary>From a page with the header's cart icon, through the cart to the order's first
+        /// step, once the loader page has gone and the steps are numbered as the user sees them.</summary>
         public string OpenOrder()
         {
             Tap("image cart_icon.png");
             WaitFor("(Finalizeaza Comanda)");
             Tap("(Finalizeaza Comanda)");
-            return WaitFor("page 1 of 4");
+            var order = WaitFor("Finalizare Comanda");
+            Assert.Contains("page 1 of 4", order);
+            return order;
         }
 
         /// <summary>From Home, through the categories to a subcategory's product list.</summary>
