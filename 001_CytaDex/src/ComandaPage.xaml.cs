@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -76,10 +77,9 @@ namespace CytaDex
                 addressesList = customerAddresses;
                 if (addressesList.Any())
                 {
-                    // First with a predicate throws when addresses exist but none has Type
-                    // "billing". With no addresses, billingAddress stays an empty
-                    // CustomerAddresses.
-                    billingAddress = addressesList.First(x => x.Type == "billing");
+                    // When none has Type "billing", or there are no addresses, billingAddress stays
+                    // an empty CustomerAddresses.
+                    billingAddress = addressesList.FirstOrDefault(x => x.Type == "billing") ?? billingAddress;
                 }
             }
             else
@@ -208,9 +208,8 @@ namespace CytaDex
                         plataGrid.Children.Add(entry, 1, key.Key);
 
                     }
-                    // Runs on every pass, adding the same grid ten times.
-                    platastack.Children.Add(plataGrid);
                 }
+                platastack.Children.Add(plataGrid);
                 platastack.Children.Add(CarouselPageIndicator(this, 2, 4));
 
                 page.Content = platastack;
@@ -263,7 +262,11 @@ namespace CytaDex
                     addressesPicker.Unfocused += (object sender, FocusEventArgs e) =>
                     {
                         var oldIndex = addressesPicker.SelectedIndex;
-                        // Throws when there are no saved addresses, since the index is then -1.
+                        // With no saved addresses the index is -1 and there is nothing to apply.
+                        if (oldIndex < 0)
+                        {
+                            return;
+                        }
                         var oldAddress = addressesList[oldIndex];
                         foreach (var child in livrareGrid.Children)
                         {
@@ -369,8 +372,8 @@ namespace CytaDex
                         }
                         livrareGrid.Children.Add(entry, 1, key.Key);
                     }
-                    livrarestack.Children.Add(livrareGrid);
                 }
+                livrarestack.Children.Add(livrareGrid);
                 livrarestack.Children.Add(CarouselPageIndicator(this, 3, 4));
                 page.Content = livrarestack;
                 this.Children.Add(page);
@@ -391,9 +394,9 @@ namespace CytaDex
 
                 Label appDiscountLabel;
                 var couponsREST = new REST("get_coupon", null);
-                // The app discount is a percentage from the server. float.Parse throws on an empty
-                // or non-numeric reply and uses the device culture for the decimal separator.
-                float disc = float.Parse(await couponsREST.GetAppDiscount());
+                // The app discount is a percentage from the server, read with a dot for decimals
+                // on every device; an empty or non-numeric reply means no discount.
+                float.TryParse(await couponsREST.GetAppDiscount(), NumberStyles.Float, CultureInfo.InvariantCulture, out float disc);
                 if (disc > 0)
                 {
                     // Example: total 250 and disc 10 give discApp 25 and totalApp 225.
@@ -572,6 +575,7 @@ namespace CytaDex
                         // The picker has no AutomationId, so its key is fixed.
                         var cheie = "Judet";
                         plata.Add(new List<string> { cheie, pickerValue });
+                        picker.BackgroundColor = Color.Transparent;
                     }
                     else
                     {
@@ -623,15 +627,26 @@ namespace CytaDex
 
             // GET method
             string find = "?products=" + Uri.EscapeDataString(jsonCart) + "&plata=" + Uri.EscapeDataString(plataJson) + "&livrare=" + Uri.EscapeDataString(livrareJson) + "&tipcomanda=" + tipcomanda;
-            System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
-            var response = await client.GetAsync(REST.Server + "save_cart.php" + find);
-            // The status code is not checked; any reply body is used as the order number or card
-            // payment URL.
-            var result = await response.Content.ReadAsStringAsync();
+            string result;
+            try
+            {
+                var response = await REST.Client.GetAsync(REST.Server + "save_cart.php" + find);
+                // Only a successful reply's body is used as the order number or card payment URL.
+                response.EnsureSuccessStatusCode();
+                result = await response.Content.ReadAsStringAsync();
+            }
+            catch
+            {
+                // The order was not saved: the cart stays and the button shows again.
+                loading.IsVisible = false;
+                bvalideaza.IsVisible = true;
+                await Application.Current.MainPage.DisplayAlert("Conexiune", "A aparut o eroare la conectarea cu serverul.", "OK");
+                return;
+            }
 
             loading.IsVisible = false;
 
-            // The cart is cleared after any reply, before payment completes.
+            // The cart is cleared once the order is saved, before payment completes.
             App.SCitems = new List<SC>();
 
             if (tipcomanda == 20)

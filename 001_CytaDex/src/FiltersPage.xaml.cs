@@ -137,9 +137,10 @@ namespace CytaDex
                     }
                 }
                 options = options.TrimEnd(',');
-                // sliderMin and sliderMax stay null when the server sends no "price" filter, so
-                // reading them here would throw.
-                options = options + "&priceMin=" + sliderMin.Value + "&priceMax=" + sliderMax.Value;
+                // The price range is sent only when the server offered a "price" filter; sliderMin
+                // and sliderMax stay null otherwise.
+                if (sliderMin != null)
+                    options = options + "&priceMin=" + sliderMin.Value + "&priceMax=" + sliderMax.Value;
                 // The in-stock flag is added only when the server offered a "stoc" filter; "Toate"
                 // means no flag.
                 if (hasStocks)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -36,11 +37,13 @@ namespace CytaDex
         {
             string userString = user.Text; //userString = userEntry value.
             string passString = pass.Text; //passString = passEntry value.
-                                           //Building Rest URL.
-            var url = REST.Server + "login.php?password=" + Uri.EscapeDataString(passString ?? "") + "&email=" + Uri.EscapeDataString(userString ?? "");
-            var client = new HttpClient();
-            var response = await client.GetAsync(url); //Calling url to get the http response.
-            var content = await response.Content.ReadAsStringAsync(); //Converting http response to string.
+                                           //Building the POST form, so the password stays out of the URL.
+            var form = new Dictionary<string, string> { { "password", passString ?? "" }, { "email", userString ?? "" } };
+            var content = await new REST("login").PostForm(form); //Posting the form and reading the response as a string.
+            if (content == null) //The request failed and the user has been told.
+            {
+                return;
+            }
 
             if (content.ToString() == "OK") //Check if the result is OK.
             {

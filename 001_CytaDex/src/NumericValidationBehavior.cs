@@ -26,10 +26,10 @@ namespace CytaDex
         {
             if (!string.IsNullOrWhiteSpace(args.NewTextValue))
             {
-                // If any character is not a digit, only the last one is dropped. For example,
-                // typing "12a" leaves "12".
+                // Every character that is not a digit is dropped, wherever it stands. For example,
+                // typing "1a2" leaves "12".
                 bool isValid = args.NewTextValue.ToCharArray().All(x => Char.IsDigit(x));
-                ((Entry)sender).Text = isValid ? args.NewTextValue : args.NewTextValue.Remove(args.NewTextValue.Length - 1);
+                ((Entry)sender).Text = isValid ? args.NewTextValue : new string(args.NewTextValue.Where(Char.IsDigit).ToArray());
             }
         }
     }

@@ -91,9 +91,9 @@ namespace CytaDex
 				// _startPage moves in steps of 10 and is used as the start offset sent to the
 				// server.
 				_startPage += 10;
-				// Reuses _query, which GetProdSubCategories(int) or SortChanged has already set,
-				// so the paged request keeps the same sort and filter.
-				GetProdSubCategories(_query + "&filterString=" + _filterString+"&start="+_startPage.ToString());
+				// Reuses _query, which GetProdSubCategories(int) or SortChanged has already set
+				// with the filter, so the paged request keeps the same sort and filter.
+				GetProdSubCategories(_query + "&start="+_startPage.ToString());
 				((StackLayout)sender).IsVisible = false;
 			};
 			MoreButtonStack.GestureRecognizers.Add(tapGestureRecognizer);
@@ -128,11 +128,14 @@ namespace CytaDex
 			else
 			{
 				List<Products> prodsList = await rest.GetProductsList();
-				// An empty list leaves the loading indicator visible, since ShowProducts is never
-				// reached.
+				// An empty list only hides the loading indicator.
 				if (prodsList.Any())
 				{
 					ShowProducts(prodsList);
+				}
+				else
+				{
+					loading.IsVisible = false;
 				}
 			}
 		}

@@ -24,8 +24,8 @@ namespace CytaDex
         public Product(int id)
         {
             InitializeComponent();
-            // This call is not awaited, so the constructor continues and builds the header before
-            // the product data arrives.
+            // This call is not awaited, so the constructor continues and builds a header with no
+            // code before the product data arrives; Products builds it again once it has.
             Products(id);
             h= new Header(myProduct.Sku, true);
             StackLayout header=h.ShowHeader();     
@@ -206,6 +206,7 @@ namespace CytaDex
                    
                     specsGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
                     specsGrid.Children.Add(descriere.GetExtendedWebView(item.Desc_Produs, "#fff", "justify"), 0, row);
+                    row++;
 
                 }
                 string group = "";
@@ -222,10 +223,9 @@ namespace CytaDex
                         // header.
                         if (group != specs.GroupName)
                         {
-                            // Moves past the last row already used (the description or the
-                            // previous divider) before placing the group header, then moves again
-                            // so the first attribute starts below it.
-                            row++;
+                            // row is the first free row (after the description or the previous
+                            // divider); the group header takes it and the first attribute starts
+                            // below it.
                             group = specs.GroupName;
                             specsGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
                             specsGrid.Children.Add(new Label { Text = group, FontAttributes = FontAttributes.Bold, FontSize = 17,  TextColor=Color.Black,BackgroundColor= Color.LightGray, Padding=new Thickness(5, 10, 5, 10) }, 0, row); row++;
@@ -255,9 +255,11 @@ namespace CytaDex
                 main_content.Children.Add(extraStack);
 
                 // myProduct is only replaced once the product has loaded. The cart and favourite
-                // handlers read its Id, and the header above was built from the instance that
-                // existed at construction time.
+                // handlers read its Id, and the header is built again to show its code.
                 myProduct = item;
+                h = new Header(myProduct.Sku, true);
+                this.header.Children.Clear();
+                this.header.Children.Add(h.ShowHeader());
                 ProdImage.Source = item.Image;
 
                 // Accessories are requested only when the product reports a non-zero count.

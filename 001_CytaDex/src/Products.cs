@@ -52,9 +52,10 @@ namespace CytaDex
             }
         }
 
+        bool qtyCounted;
         /// <summary>
-        /// This getter also rewrites Qty with the stock amount, so every read after the first adds
-        /// another "(n)".
+        /// The first read of this getter also rewrites Qty with the stock amount, "(n)"; later
+        /// reads leave it as it is.
         /// </summary>
         public Xamarin.Forms.Color Color
         {
@@ -66,12 +67,16 @@ namespace CytaDex
                     return Xamarin.Forms.Color.Black;
                 else if (Qty.Contains("In stoc"))
                 {
-                    Qty = string.Format(" {0} ({1})", Qty, CantQty);
+                    if (!qtyCounted)
+                        Qty = string.Format(" {0} ({1})", Qty, CantQty);
+                    qtyCounted = true;
                     return Xamarin.Forms.Color.Green;
                 }
                 else if (Qty.Contains("Stoc limitat"))
                 {
-                    Qty = string.Format("{0} ({1})", Qty, CantQty);
+                    if (!qtyCounted)
+                        Qty = string.Format("{0} ({1})", Qty, CantQty);
+                    qtyCounted = true;
                     return Xamarin.Forms.Color.SandyBrown;
                 }
                 else

@@ -27,6 +27,12 @@ namespace CytaDex
         /// </summary>
         public static readonly string Server = Environment.GetEnvironmentVariable("CYTADEX_REST") ?? "https://www.shop.example/mobile/rest/";
 
+        /// <summary>
+        /// One HTTP client for every request of the app, so no call leaves a client and its
+        /// connections behind.
+        /// </summary>
+        public static readonly HttpClient Client = new HttpClient();
+
         public REST(string file, string query)
         {
             // The offline alert only warns; the instance is still built and its requests still
@@ -47,9 +53,7 @@ namespace CytaDex
                 ;
             try
             {
-                HttpClient client = new HttpClient();
-
-                var response = await client.GetAsync(url);
+                var response = await Client.GetAsync(url);
                  string json= await response.Content.ReadAsStringAsync();
                 // The text is turned into bytes with the platform default encoding and read back
                 // as UTF-8.
@@ -60,21 +64,40 @@ namespace CytaDex
             catch
             {
                 await Application.Current.MainPage.DisplayAlert("Conexiune", "A aparut o eroare la conectarea cu serverul.", "OK");
+                // The list readers below take this as an empty reply.
                 return null;
             }
 
         }
 
+        /// <summary>
+        /// Sends the fields as a POST form, so a password stays out of the URL; a failure is told
+        /// as in BuildJsonString and gives null.
+        /// </summary>
+        public async Task<string> PostForm(Dictionary<string, string> fields)
+        {
+            try
+            {
+                var response = await Client.PostAsync(Server + _file + ".php", new FormUrlEncodedContent(fields));
+                return await response.Content.ReadAsStringAsync();
+            }
+            catch
+            {
+                await Application.Current.MainPage.DisplayAlert("Conexiune", "A aparut o eroare la conectarea cu serverul.", "OK");
+                return null;
+            }
+        }
+
         public async Task<List<Banner>> GetBanners()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<Banner>>(_infos);
+            return JsonConvert.DeserializeObject<List<Banner>>(_infos ?? "[]");
 
         }
         public async Task<HomeLayout> GetHomeLayout()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<HomeLayout>(_infos);
+            return JsonConvert.DeserializeObject<HomeLayout>(_infos ?? "{}");
 
         }
         public async Task<string> GetAppDiscount()
@@ -86,50 +109,50 @@ namespace CytaDex
         public async Task<List<Products>> GetProductsList()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<Products>>(_infos);
+            return JsonConvert.DeserializeObject<List<Products>>(_infos ?? "[]");
 
         }
         public async Task<List<Categories>> GetCategories()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<Categories>>(_infos);
+            return JsonConvert.DeserializeObject<List<Categories>>(_infos ?? "[]");
 
         }
         public async Task<List<SubCategories>> GetSubCategories()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<SubCategories>>(_infos);
+            return JsonConvert.DeserializeObject<List<SubCategories>>(_infos ?? "[]");
 
         }
         public async Task<List<Comenzi>> GetComenzi()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<Comenzi>>(_infos);
+            return JsonConvert.DeserializeObject<List<Comenzi>>(_infos ?? "[]");
 
         }
         public async Task<List<OrderItems>> GetOrderItems()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<OrderItems>>(_infos);
+            return JsonConvert.DeserializeObject<List<OrderItems>>(_infos ?? "[]");
 
         }
         public async Task<List<Customer>> GetCustomer()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<Customer>>(_infos);
+            return JsonConvert.DeserializeObject<List<Customer>>(_infos ?? "[]");
 
         }
         public async Task<List<CustomerAddresses>> GetCustomerAddressesList()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<CustomerAddresses>>(_infos);
+            return JsonConvert.DeserializeObject<List<CustomerAddresses>>(_infos ?? "[]");
         }
         public async Task<List<Products>> GetProdSearch()
         {
             _infos = await BuildJsonString();
             // The service sends "false" when a search finds nothing, and that becomes an empty
             // list.
-            return _infos == "false" ? new List<Products>() : JsonConvert.DeserializeObject<List<Products>>(_infos);
+            return _infos == "false" ? new List<Products>() : JsonConvert.DeserializeObject<List<Products>>(_infos ?? "[]");
         }
 
         /// <summary>
@@ -149,9 +172,7 @@ namespace CytaDex
             rand = random.Next();
             var url = Server + file + ".php?rand=" + rand.ToString();
 
-            HttpClient client = new HttpClient();
-
-            var response = await client.GetAsync(url);
+            var response = await Client.GetAsync(url);
             string json = await response.Content.ReadAsStringAsync();
             return json;
         }
@@ -159,7 +180,7 @@ namespace CytaDex
         public async Task<List<FilterAttribute>> GetFiltersList()
         {
             _infos = await BuildJsonString();
-            return JsonConvert.DeserializeObject<List<FilterAttribute>>(_infos);
+            return JsonConvert.DeserializeObject<List<FilterAttribute>>(_infos ?? "[]");
         }
 
     }

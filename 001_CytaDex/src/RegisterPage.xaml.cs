@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -19,11 +20,11 @@ namespace CytaDex
         //Handles register button.
         private async void Btn_Register_Clicked(object sender, EventArgs e)
         {
-            var query = "email=" + Uri.EscapeDataString(email.Text ?? "") + "&password=" + Uri.EscapeDataString(pass.Text ?? "")
-                + "&nume=" + Uri.EscapeDataString(nume.Text ?? "") + "&prenume=" + Uri.EscapeDataString(prenume.Text ?? "")
-                + "&telefon=" + Uri.EscapeDataString(telefon.Text ?? "");
-            REST rest = new REST("register", query);
-            var content = await rest.BuildJsonString();
+            // As at login, the fields go in a POST form, so the password stays out of the URL.
+            var form = new Dictionary<string, string> { { "email", email.Text ?? "" }, { "password", pass.Text ?? "" },
+                { "nume", nume.Text ?? "" }, { "prenume", prenume.Text ?? "" }, { "telefon", telefon.Text ?? "" } };
+            REST rest = new REST("register", null);
+            var content = await rest.PostForm(form);
             await DisplayAlert("Cont", content, "Ok");
 
             // The service answers OK once the account exists; the form then closes.

@@ -81,7 +81,13 @@ namespace CytaDex
 
                 var resultProduct = new REST("product", "id=" + p.Id);
                 products = await resultProduct.GetProductsList();
-                Products prod = products.First();
+                // A product the service no longer sends, or could not send, gets no line, as in
+                // GetTotal.
+                Products prod = products.FirstOrDefault();
+                if (prod == null)
+                {
+                    continue;
+                }
                 var stackLayout = new StackLayout
                 {
                     Orientation = StackOrientation.Horizontal,
@@ -307,8 +313,11 @@ namespace CytaDex
                 {
                     Entry crtEntry = (Entry)child;
                     SC crtSC = App.SCitems.Where(x => x.Id.ToString() == crtEntry.StyleId).FirstOrDefault();
-                    // int.Parse throws a FormatException on empty or non-numeric text.
-                    crtSC.Q = int.Parse(crtEntry.Text);
+                    // Empty or non-numeric text keeps the line's quantity.
+                    if (int.TryParse(crtEntry.Text, out int quantity))
+                    {
+                        crtSC.Q = quantity;
+                    }
                 }
             }
             // Recalculation closes this modal and opens a fresh cart page, which rebuilds the rows
@@ -331,9 +340,9 @@ namespace CytaDex
         public double GetTotal()
         {
             Total = 0;
+            using (WebClient client = new WebClient())
             foreach (SC p in App.SCitems)
             {
-                WebClient client = new WebClient();
                 string content = client.DownloadString(REST.Server + "product.php?id=" + p.Id);
                 List<Products> post = JsonConvert.DeserializeObject<List<Products>>(content);
                 foreach (var post2 in post)
@@ -345,10 +354,9 @@ namespace CytaDex
         }
         public async Task<string> GetCostTransport(double totalCost)
         {
-            HttpClient htttpClient = new HttpClient();
             // totalCost.ToString() uses the current culture, so the decimal separator sent can
             // differ by device.
-            var response = await htttpClient.GetAsync(REST.Server + "cost_transport.php?cost=" + totalCost.ToString());
+            var response = await REST.Client.GetAsync(REST.Server + "cost_transport.php?cost=" + totalCost.ToString());
             var jsonContent = await response.Content.ReadAsStringAsync();
             // The response body is returned unparsed and shown directly as the transport cost
             // text.

@@ -43,8 +43,8 @@ namespace CytaDex{
             Label name = new Label();
             Label hr = new Label();
             BoxView arrow = new BoxView();
-            // These first instances are replaced inside the loop; arrow alone is shared by every
-            // row.
+            // These first instances are replaced inside the loop, so each row gets its own
+            // views.
             TapGestureRecognizer gesRec = new TapGestureRecognizer();
             StackLayout hstack = new StackLayout();
 
@@ -68,6 +68,7 @@ namespace CytaDex{
                     Source = "arr.png",
                     HorizontalOptions = LayoutOptions.End
                 });
+                arrow = new BoxView();
                 hstack.Children.Add(arrow);
                 gesRec = new TapGestureRecognizer();
                 // item is the loop variable, and each row's handler opens the subcategory it was

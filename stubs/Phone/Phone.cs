@@ -150,6 +150,11 @@ namespace Phone
                         case SearchBar search:
                             search.OnSearchButtonPressed();
                             return true;
+                        case Picker opened:
+                            // Opened and closed again without a choice.
+                            ((IVisualElementController)opened).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                            ((IVisualElementController)opened).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+                            return true;
                         case View view when Taps(view).Any():
                             foreach (var tap in Taps(view).ToList())
                                 tap.SendTapped(view);

@@ -1,6 +1,7 @@
 // Stand-in for the shop's web service: serves GET /mobile/rest/<name>.php on 127.0.0.1 from
-// the Shop over its data file. Run it as a program (port from the argument, 5080 by default) or
-// start it in-process on a free loopback port.
+// the Shop over its data file, and the POST forms of login and register the same way. Run it as
+// a program (port from the argument, 5080 by default) or start it in-process on a free loopback
+// port; stopped, it can start again on the same port with the same data.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +14,8 @@ namespace ShopServer
 {
     public class Server
     {
-        readonly HttpListener listener = new HttpListener();
+        HttpListener listener;
+        readonly string prefix;
         readonly Shop shop;
 
         /// <summary>The address the app reads: http://127.0.0.1:port/mobile/rest/</summary>
@@ -30,19 +32,21 @@ namespace ShopServer
             }
             shop = new Shop(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "shop.json")));
             Url = "http://127.0.0.1:" + port + "/mobile/rest/";
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            prefix = "http://127.0.0.1:" + port + "/";
         }
 
         public Server Start()
         {
+            var serving = listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
             listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            new Thread(() => Serve(serving)) { IsBackground = true }.Start();
             return this;
         }
 
         public void Stop() => listener.Close();
 
-        void Serve()
+        void Serve(HttpListener listener)
         {
             while (listener.IsListening)
             {
@@ -51,8 +55,10 @@ namespace ShopServer
                 {
                     context = listener.GetContext();
                 }
-                catch (Exception) when (!listener.IsListening)
+                catch (Exception)
                 {
+                    // Waiting ends in an error once the listener is closed, even before it says
+                    // it no longer listens.
                     return;
                 }
                 var path = context.Request.Url.AbsolutePath;
@@ -60,8 +66,12 @@ namespace ShopServer
                 if (path.StartsWith("/mobile/rest/") && path.EndsWith(".php"))
                 {
                     var name = path.Substring(13, path.Length - 17);
+                    var fields = Query(context.Request.Url.Query);
+                    using (var form = new StreamReader(context.Request.InputStream))
+                        foreach (var field in Query(form.ReadToEnd()))
+                            fields[field.Key] = field.Value;
                     lock (shop)
-                        reply = shop.Answer(name, Query(context.Request.Url.Query), "http://" + context.Request.Url.Authority + "/mobile/");
+                        reply = shop.Answer(name, fields, "http://" + context.Request.Url.Authority + "/mobile/");
                 }
                 var body = Encoding.UTF8.GetBytes(reply ?? "Not found");
                 context.Response.StatusCode = reply == null ? 404 : 200;

@@ -99,6 +99,12 @@ namespace CytaDex.Tests
             screen.OpenSubcategory("Consumabile", "Pipete si varfuri");
             var list = screen.WaitFor("Mai multe ...");
             Assert.Equal(10, list.Split('\n').Count(l => l.Contains("(TVA inclus)")));
+            // Each subcategory row holds its own arrow.
+            var subcategories = Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.OfType<Subcategorii>().Single();
+            var rows = ((Xamarin.Forms.StackLayout)((Xamarin.Forms.ScrollView)((Xamarin.Forms.StackLayout)subcategories.Content).Children[1]).Content).Children
+                .OfType<Xamarin.Forms.StackLayout>().Where(r => r.GestureRecognizers.Any()).ToList();
+            Assert.True(rows.Count > 1);
+            Assert.All(rows, row => Assert.Single(row.Children.OfType<Xamarin.Forms.BoxView>()));
             screen.Tap("Mai multe ...");
             var all = screen.WaitFor("Micropipeta 0.5-10");
             Assert.Equal(12, all.Split('\n').Count(l => l.Contains("(TVA inclus)")));
@@ -149,6 +155,7 @@ namespace CytaDex.Tests
             Assert.Contains("Disponibilitate: In stoc", product);
             Assert.Contains("Livrare in 24h", product);
             Assert.Contains("Cod produs: MP100", product);
+            Assert.Contains("image home.png\nMP100\n", product);
             Assert.DoesNotContain("Specificatii generale", product);
 
             Assert.Contains("Domeniu volum", screen.Tap("Mai multe informatii"));
@@ -163,6 +170,12 @@ namespace CytaDex.Tests
             screen.Tap("seap.example");
             Assert.Contains("[opens] https://seap.example/catalog/MP100", screen.Output.ToString());
             Assert.Contains("Mai multe informatii", screen.Tap("(Inchide)"));
+
+            screen.Do("back");
+            screen.WaitFor("Cele mai noi produse");
+            screen.WithServiceDown(() => screen.Tap("Minicentrifuga MiniSpin"));
+            Assert.Contains("[alert] Conexiune: A aparut o eroare la conectarea cu serverul. (OK)", screen.Phone.Alerts);
+            Assert.Contains("(Adauga in cos)", screen.WaitFor("(Adauga in cos)"));
         }
 
         [Fact]
@@ -207,6 +220,7 @@ namespace CytaDex.Tests
             var screen = Screen.Home();
             App.SCitems.Add(new SC { Id = 1, Q = 2 });
             App.SCitems.Add(new SC { Id = 13, Q = 1 });
+            App.SCitems.Add(new SC { Id = 999, Q = 1 });
             screen.Tap("image burger.png");
             screen.Tap("Comanda Mea");
             var cart = screen.WaitFor("(Finalizeaza Comanda)");
@@ -221,6 +235,10 @@ namespace CytaDex.Tests
             screen.Type("entry: 2", "10");
             screen.Tap("(Recalculare Cos)");
             Assert.Contains("TOTAL: 185 RON\nTransport: 0 RON", screen.WaitFor("TOTAL"));
+
+            screen.Type("entry: 10", "zece");
+            screen.Tap("(Recalculare Cos)");
+            Assert.Contains("entry: 10", screen.WaitFor("TOTAL: 185 RON"));
 
             screen.Tap("image trash.png");
             screen.Tap("(Recalculare Cos)");
@@ -254,6 +272,10 @@ namespace CytaDex.Tests
             screen.Tap("Plata cu cardul");
             Assert.Contains("Disc. Plata Card: -0.7 RON", screen.Text);
             screen.Tap("Plata la livrare");
+            screen.WithServiceDown(() => screen.Tap("( Confirma Comanda )"));
+            Assert.Contains("[alert] Conexiune: A aparut o eroare la conectarea cu serverul. (OK)", screen.Phone.Alerts);
+            Assert.Contains("( Confirma Comanda )", screen.Text);
+            Assert.NotEmpty(App.SCitems);
             screen.Tap("( Confirma Comanda )");
             var home = screen.WaitFor("Cele mai noi produse");
             Assert.Contains(screen.Phone.Alerts, a => a.StartsWith("[alert] Comanda: Comanda cu nr. #") && a.EndsWith(" a fost creata! (OK)"));
@@ -287,6 +309,8 @@ namespace CytaDex.Tests
             var screen = Screen.Home();
             screen.SignIn("client@cytadex.example", "gresit");
             Assert.Contains("[alert] Login: Email sau parola gresite! (Ok)", screen.Phone.Alerts);
+            screen.WithServiceDown(() => screen.Tap("(Login)"));
+            Assert.Contains("[alert] Conexiune: A aparut o eroare la conectarea cu serverul. (OK)", screen.Phone.Alerts);
 
             screen.Type("entry: *", "parola123");
             screen.Tap("(Login)");

@@ -17,6 +17,9 @@ namespace CytaDex.Tests
             var inStock = new Products { Qty = "In stoc", CantQty = 5 };
             Assert.Equal(Color.Green, inStock.Color);
             Assert.Equal(" In stoc (5)", inStock.Qty);
+            // A second read adds no second count.
+            Assert.Equal(Color.Green, inStock.Color);
+            Assert.Equal(" In stoc (5)", inStock.Qty);
 
             var limited = new Products { Qty = "Stoc limitat", CantQty = 2 };
             Assert.Equal(Color.SandyBrown, limited.Color);
@@ -76,10 +79,39 @@ namespace CytaDex.Tests
             screen.OpenSubcategory("Aparatura de laborator", "Etuve");
             Assert.Contains("Nu a fost gasit nici un produs care sa se potriveasca criteriilor de cautare.", screen.WaitFor("Nu a fost gasit"));
 
+            // Its filters offer no price range, and filtering still opens the list.
+            screen.Tap("(Filtre)");
+            screen.WaitFor("(Filtreaza)");
+            screen.Tap("(Filtreaza)");
+            Assert.Contains("Nu a fost gasit nici un produs", screen.WaitFor("Nu a fost gasit"));
+
             screen.Tap("image back.png");
             var subcategories = screen.WaitFor("Centrifuge");
             Assert.Contains("Etuve", subcategories);
             Assert.DoesNotContain("(Filtreaza)", subcategories);
+        }
+
+        [Fact]
+        public void SignedInOrderWithoutASavedBillingAddressOrWithoutAnyAddress()
+        {
+            Screen OpenOrderAs(string email)
+            {
+                var signedIn = Screen.Home();
+                signedIn.SignIn(email, "parola123");
+                signedIn.WaitFor("Istoric Comenzi");
+                App.SCitems.Add(new SC { Id = 27, Q = 1 });
+                signedIn.OpenOrder();
+                return signedIn;
+            }
+
+            var screen = OpenOrderAs("livrare@cytadex.example");
+            Assert.Contains("entry: (Email)", screen.Do("page 2"));
+            Assert.Contains("Iasi-Str. Morii 7", screen.Do("page 3"));
+
+            screen = OpenOrderAs("faraadrese@cytadex.example");
+            screen.Do("page 3");
+            Assert.Contains("picker Adrese Salvate: -", screen.Tap("picker Adrese Salvate"));
+            Assert.Contains("entry: (Adresa)", screen.Text);
         }
     }
 }

@@ -87,6 +87,20 @@ namespace CytaDex.Tests
             return Text;
         }
 
+        /// <summary>Touches made while the shop service is unreachable; it serves again after.</summary>
+        public void WithServiceDown(Action touches)
+        {
+            Server.Stop();
+            try
+            {
+                touches();
+            }
+            finally
+            {
+                Server.Start();
+            }
+        }
+
         /// <summary>From a page with the header's cart icon, through the cart to the order's first
         /// step, once the loader page has gone and the steps are numbered as the user sees them.</summary>
         public string OpenOrder()
