@@ -13,8 +13,8 @@ namespace CytaDex
     public partial class ComandaPage : CarouselPage
     {
         /// <summary>
-        /// Pages are built once in BuildPage; RewardClicked later reads plataGrid and livrareGrid,
-        /// so they must stay the grids shown on the billing and delivery pages.
+        /// Pages are built once in BuildPage; ConfirmaComandaClicked later reads plataGrid and
+        /// livrareGrid, so they must stay the grids shown on the billing and delivery pages.
         /// </summary>
         public StackLayout platastack = new StackLayout();
         public StackLayout livrarestack = new StackLayout();
@@ -52,15 +52,15 @@ namespace CytaDex
         /// <summary>
         /// async void, so it runs after the constructor returns and any exception is not observed
         /// by the caller. Children are appended in this order: cart, billing, delivery,
-        /// confirmation. RewardClicked and the "use billing address" button depend on that order
-        /// and on the cell order inside each grid.
+        /// confirmation. ConfirmaComandaClicked and the "use billing address" button depend on that
+        /// order and on the cell order inside each grid.
         /// </summary>
         private async void BuildPage()
         {
             var page = new ContentPage();
             var stack = new StackLayout();
             var scroll = new ScrollView();
-            var d = new Label();
+            var orderTotalLabel = new Label();
             var crt = new Customer();
             var billingAddress = new CustomerAddresses();
             var addressesList = new List<CustomerAddresses>();
@@ -69,9 +69,9 @@ namespace CytaDex
             var isLoggedIn = Application.Current.Properties.ContainsKey("user") && Application.Current.Properties["user"] != null;
             if (isLoggedIn)
             {
-                var cart = await GetCustomer();
+                var customers = await GetCustomer();
                 // First() throws if the customer lookup returns an empty list.
-                crt = cart.First();
+                crt = customers.First();
                 var customerAddressesREST = new REST("customer_addresses", "email=" + crt.Email);
                 var customerAddresses = await customerAddressesREST.GetCustomerAddressesList();
                 addressesList = customerAddresses;
@@ -90,11 +90,11 @@ namespace CytaDex
             scroll.Content = stack;
             // The cart page is always the first child, even when the total is 0 and no other pages
             // are built.
-            var smap = new ShoppingCart(true);
-            total = smap.GetTotal();
+            var cartPage = new ShoppingCart(true);
+            total = cartPage.GetTotal();
             totalApp = total;
             stack.Children.Add(CarouselPageIndicator(this, 1, 4));
-            Children.Add(smap);
+            Children.Add(cartPage);
 
             // Billing, delivery and confirmation pages exist only for a positive cart total, so an
             // empty cart shows just the cart page.
@@ -238,12 +238,12 @@ namespace CytaDex
                 // billing fields.
                 if (isLoggedIn)
                 {
-                    var adressesList = new List<string>();
+                    var addressNames = new List<string>();
                     foreach (CustomerAddresses customerAddresses in addressesList)
                     {
                         // Text is "Oras-Adresa", in the same order as addressesList, so the picker
                         // index selects the matching address.
-                        adressesList.Add(customerAddresses.Oras + "-" + customerAddresses.Adresa);
+                        addressNames.Add(customerAddresses.Oras + "-" + customerAddresses.Adresa);
                     }
                    
                     livrarestack.Children.Add(new Label
@@ -252,7 +252,7 @@ namespace CytaDex
                     });
                     var addressesPicker = new Picker
                     {
-                        ItemsSource = adressesList.ToList(),
+                        ItemsSource = addressNames.ToList(),
                         Title = "Adrese Salvate",
                         SelectedIndex = 0,
                     };
@@ -261,13 +261,13 @@ namespace CytaDex
                     // first address shows only after the picker is opened and closed.
                     addressesPicker.Unfocused += (object sender, FocusEventArgs e) =>
                     {
-                        var oldIndex = addressesPicker.SelectedIndex;
+                        var selectedIndex = addressesPicker.SelectedIndex;
                         // With no saved addresses the index is -1 and there is nothing to apply.
-                        if (oldIndex < 0)
+                        if (selectedIndex < 0)
                         {
                             return;
                         }
-                        var oldAddress = addressesList[oldIndex];
+                        var selectedAddress = addressesList[selectedIndex];
                         foreach (var child in livrareGrid.Children)
                         {
                             if (child.GetType() == typeof(Entry))
@@ -275,13 +275,13 @@ namespace CytaDex
                                 Entry entryField = (Entry)child;
                                 // StyleId, set only on delivery entries, holds the field name,
                                 // used as the property name.
-                                var propertyInfo = oldAddress.GetType().GetProperty((entryField.StyleId).Replace(" ", string.Empty));
-                                entryField.Text = (string)propertyInfo.GetValue(oldAddress);
+                                var propertyInfo = selectedAddress.GetType().GetProperty((entryField.StyleId).Replace(" ", string.Empty));
+                                entryField.Text = (string)propertyInfo.GetValue(selectedAddress);
                             }
                             if (child.GetType() == typeof(Picker))
                             {
                                 Picker judetPicker = (Picker)child;
-                                judetPicker.SelectedItem = oldAddress.Judet;
+                                judetPicker.SelectedItem = selectedAddress.Judet;
                             }
                         }
                     };
@@ -383,13 +383,13 @@ namespace CytaDex
                 stack = new StackLayout() { Padding = new Thickness(0, 0, 0, 0), BackgroundColor = Color.White };
                 stack.Children.Add(this.Header("Confirmare Comanda"));
 
-                d = new Label()
+                orderTotalLabel = new Label()
                 {
                     Text = "Total Comanda: " + total.ToString() + " RON",
                     FontSize = 18,
                     TextColor = Color.Black
                 };
-                stack.Children.Add(d);
+                stack.Children.Add(orderTotalLabel);
 
 
                 Label appDiscountLabel;
@@ -429,7 +429,7 @@ namespace CytaDex
                 // Always true here; the outer check already requires total > 0.
                 if (total > 0)
                 {
-                    var transportCost = await smap.GetCostTransport(total);
+                    var transportCost = await cartPage.GetCostTransport(total);
                     transportLabel = new Label()
                     {
                         Text = "Transport: " + transportCost + " RON",
@@ -493,8 +493,7 @@ namespace CytaDex
                     WidthRequest = 120,
                     CornerRadius = 7,
                 };
-                // RewardClicked submits the order.
-                bvalideaza.Clicked += RewardClicked;
+                bvalideaza.Clicked += ConfirmaComandaClicked;
                 buttondown.Children.Add(bvalideaza);
 
                 StackLayout stack3 = new StackLayout();
@@ -537,7 +536,7 @@ namespace CytaDex
         /// Validates billing, collects both forms, submits with GET, empties the cart and returns
         /// home. Taps while submitting are prevented only by hiding the button.
         /// </summary>
-        private async void RewardClicked(object sender, EventArgs e)
+        private async void ConfirmaComandaClicked(object sender, EventArgs e)
         {
             var plata = new List<List<string>>();
             var livrare = new List<List<string>>();
@@ -626,11 +625,11 @@ namespace CytaDex
             string jsonCart = JsonConvert.SerializeObject(App.SCitems);
 
             // GET method
-            string find = "?products=" + Uri.EscapeDataString(jsonCart) + "&plata=" + Uri.EscapeDataString(plataJson) + "&livrare=" + Uri.EscapeDataString(livrareJson) + "&tipcomanda=" + tipcomanda;
+            string query = "?products=" + Uri.EscapeDataString(jsonCart) + "&plata=" + Uri.EscapeDataString(plataJson) + "&livrare=" + Uri.EscapeDataString(livrareJson) + "&tipcomanda=" + tipcomanda;
             string result;
             try
             {
-                var response = await REST.Client.GetAsync(REST.Server + "save_cart.php" + find);
+                var response = await REST.Client.GetAsync(REST.Server + "save_cart.php" + query);
                 // Only a successful reply's body is used as the order number or card payment URL.
                 response.EnsureSuccessStatusCode();
                 result = await response.Content.ReadAsStringAsync();
@@ -764,7 +763,7 @@ namespace CytaDex
             nav.Margin = new Thickness(0, 0, 0, 0);
             naviga.Children.Add(nav);
 
-            var label2 = new Label
+            var titleLabel = new Label
             {
                 Text = title,
                 TextColor = Color.DarkRed,
@@ -777,8 +776,8 @@ namespace CytaDex
             {
                 ((MainPage)((App)Application.Current).MainPage).IsPresented = true;
             };
-            label2.GestureRecognizers.Add(tapGestureRecognizer);
-            naviga.Children.Add(label2);
+            titleLabel.GestureRecognizers.Add(tapGestureRecognizer);
+            naviga.Children.Add(titleLabel);
 
             return naviga;
         }

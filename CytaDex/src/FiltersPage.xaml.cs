@@ -148,8 +148,8 @@ namespace CytaDex
                     {
                         options = options + "&inStoc";
                     }
-                ProdSubcategorii mainPage = new ProdSubcategorii(id, _title, options);
-                Navigation.PushModalAsync(mainPage);
+                ProdSubcategorii productsPage = new ProdSubcategorii(id, _title, options);
+                Navigation.PushModalAsync(productsPage);
             };
         }
 
@@ -169,8 +169,8 @@ namespace CytaDex
         /// </summary>
         public async void CloseImage(object sender, EventArgs e)
         {
-            ProdSubcategorii magpage = new ProdSubcategorii(_id, _title);
-            await Navigation.PushModalAsync(magpage, false);
+            ProdSubcategorii productsPage = new ProdSubcategorii(_id, _title);
+            await Navigation.PushModalAsync(productsPage, false);
         }
     }
     public class FilterAttribute

@@ -235,7 +235,7 @@ namespace CytaDex
         private async void Back_Clicked(object sender, EventArgs e)
         {
 
-            var a = Application.Current.MainPage;
+            var mainPage = Application.Current.MainPage;
 
             // With no modal open there is nothing to pop, so back goes to Home.
             if (Application.Current.MainPage.Navigation.ModalStack.Count == 0)
@@ -247,7 +247,7 @@ namespace CytaDex
             {
                 // A product list on top is closed together with the page below it, always two
                 // pops.
-                if (a.Navigation.ModalStack.LastOrDefault().Title == "Lista Produse")
+                if (mainPage.Navigation.ModalStack.LastOrDefault().Title == "Lista Produse")
                 {
                     for (int numModals = Application.Current.MainPage.Navigation.ModalStack.Count, currModal = 2; currModal > 0; currModal--)
                      {

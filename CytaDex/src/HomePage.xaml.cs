@@ -135,7 +135,7 @@ namespace CytaDex
         /// Fills the slider from the "homebanners" endpoint. Unlike GetHomeLayout, it neither
         /// clears posterGrid nor resets crtPosterIndex.
         /// </summary>
-        public async Task<bool> GetBanners2()
+        public async Task<bool> GetBanners()
         {
             BannersList = new List<Xamarin.Forms.Image>();
             REST r = new REST("homebanners");
@@ -173,7 +173,7 @@ namespace CytaDex
         /// Timer callback. Returning false tells Device.StartTimer to stop, so leaving the page or
         /// opening categories ends the timer.
         /// </summary>
-        public bool ChangePosterProgress2()
+        public bool ChangePosterProgress()
         {
             if (posterSlideIsActive && bannersReady)
             {
@@ -225,7 +225,7 @@ namespace CytaDex
             // stops at once.
             posterSlideIsActive = true;
 
-            Xamarin.Forms.Device.StartTimer(TimeSpan.FromSeconds(0.05), ChangePosterProgress2);
+            Xamarin.Forms.Device.StartTimer(TimeSpan.FromSeconds(0.05), ChangePosterProgress);
         }
 
         private void Button_Clicked(object sender, EventArgs e)

@@ -25,8 +25,8 @@ namespace CytaDex
         {
             InitializeComponent();
             // This call is not awaited, so the constructor continues and builds a header with no
-            // code before the product data arrives; Products builds it again once it has.
-            Products(id);
+            // code before the product data arrives; GetProduct builds it again once it has.
+            GetProduct(id);
             h= new Header(myProduct.Sku, true);
             StackLayout header=h.ShowHeader();     
             this.header.Children.Add(header);
@@ -67,7 +67,7 @@ namespace CytaDex
         /// Builds the whole product view after fetching by id. When the service returns no product,
         /// nothing is added and only the loading indicator is ever shown.
         /// </summary>
-        public async void Products(int id)
+        public async void GetProduct(int id)
         {
 
 

@@ -32,8 +32,8 @@ namespace CytaDex
 
         private async void GetProd24()
         {
-            var endPoint = "start=" + _startPage.ToString();
-            var _newRest = new REST( "products_24", endPoint );
+            var query = "start=" + _startPage.ToString();
+            var _newRest = new REST( "products_24", query );
             ShowProducts(await _newRest.GetProductsList());
         }
 

@@ -30,8 +30,8 @@ namespace CytaDex
         private async void GetProdRec( int start)
         {
             // The query offset comes from the _startPage field.
-            var endPoint = "start=" + _startPage.ToString();
-            var _newRest = new REST("products_rec", endPoint);
+            var query = "start=" + _startPage.ToString();
+            var _newRest = new REST("products_rec", query);
             ShowProducts(await _newRest.GetProductsList());
         }
 

@@ -25,8 +25,8 @@ namespace CytaDex{
       
         private async void GetProdNew(){
             string _start = $"start={_startPage.ToString()}";
-            var products = new REST("products_new", _start);
-            var list = await products.GetProductsList();
+            var rest = new REST("products_new", _start);
+            var list = await rest.GetProductsList();
             ShowProducts(list);
         }
         /// <summary>
@@ -59,8 +59,8 @@ namespace CytaDex{
                 GetProdNew();
                 // The sender is the tapped StackLayout; hiding it leaves one "more" control on
                 // screen at a time.
-                var frame = (StackLayout)sender;
-                frame.IsVisible = false; 
+                var moreStack = (StackLayout)sender;
+                moreStack.IsVisible = false; 
             };
             seeAll.GestureRecognizers.Add(gesture);
             main_content.Children.Add(seeAll);        

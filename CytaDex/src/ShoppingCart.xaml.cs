@@ -304,9 +304,9 @@ namespace CytaDex
         {
             // Entries carry the product id in StyleId, which links each edited quantity back to
             // its SC item.
-            int a = g.Children.Count;
+            int count = g.Children.Count;
 
-            for (int i = 0; i < a; i++)
+            for (int i = 0; i < count; i++)
             {
                 var child = g.Children[i];
                 if (child.GetType() == typeof(Entry))
@@ -326,8 +326,8 @@ namespace CytaDex
 
             // The parameterless constructor leaves _hasMenu false, so the new page is again in
             // edit mode.
-            NavigationPage numpage = new NavigationPage(new ShoppingCart());
-            Application.Current.MainPage.Navigation.PushModalAsync(numpage);
+            NavigationPage navPage = new NavigationPage(new ShoppingCart());
+            Application.Current.MainPage.Navigation.PushModalAsync(navPage);
 
 
         }
@@ -344,10 +344,10 @@ namespace CytaDex
             foreach (SC p in App.SCitems)
             {
                 string content = client.DownloadString(REST.Server + "product.php?id=" + p.Id);
-                List<Products> post = JsonConvert.DeserializeObject<List<Products>>(content);
-                foreach (var post2 in post)
+                List<Products> products = JsonConvert.DeserializeObject<List<Products>>(content);
+                foreach (var prod in products)
                 {
-                    Total = Total + (float.Parse(post2.CarouselPrice, CultureInfo.InvariantCulture)) * p.Q;
+                    Total = Total + (float.Parse(prod.CarouselPrice, CultureInfo.InvariantCulture)) * p.Q;
                 }
             }
                 return Math.Round(Total, 2);
