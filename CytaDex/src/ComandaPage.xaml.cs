@@ -73,8 +73,7 @@ namespace CytaDex
                 // First() throws if the customer lookup returns an empty list.
                 crt = customers.First();
                 var customerAddressesREST = new REST("customer_addresses", "email=" + crt.Email);
-                var customerAddresses = await customerAddressesREST.GetCustomerAddressesList();
-                addressesList = customerAddresses;
+                addressesList = await customerAddressesREST.GetCustomerAddressesList();
                 if (addressesList.Any())
                 {
                     // When none has Type "billing", or there are no addresses, billingAddress stays
@@ -193,7 +192,7 @@ namespace CytaDex
                         {
                             // GetProperty returns null when no property matches, and GetValue
                             // would then throw.
-                            var propertyInfo = billingAddress.GetType().GetProperty((key.Value).Replace(" ", string.Empty));
+                            var propertyInfo = billingAddress.GetType().GetProperty(key.Value.Replace(" ", string.Empty));
                             entry.Text = (string)propertyInfo.GetValue(billingAddress);
                         }
                         if (key.Key == 3) //Telefon
@@ -275,7 +274,7 @@ namespace CytaDex
                                 Entry entryField = (Entry)child;
                                 // StyleId, set only on delivery entries, holds the field name,
                                 // used as the property name.
-                                var propertyInfo = selectedAddress.GetType().GetProperty((entryField.StyleId).Replace(" ", string.Empty));
+                                var propertyInfo = selectedAddress.GetType().GetProperty(entryField.StyleId.Replace(" ", string.Empty));
                                 entryField.Text = (string)propertyInfo.GetValue(selectedAddress);
                             }
                             if (child.GetType() == typeof(Picker))
@@ -363,7 +362,7 @@ namespace CytaDex
                         };
                         if (isLoggedIn)
                         {
-                            var propertyInfo = billingAddress.GetType().GetProperty((key.Value).Replace(" ", string.Empty));
+                            var propertyInfo = billingAddress.GetType().GetProperty(key.Value.Replace(" ", string.Empty));
                             entry.Text = (string)propertyInfo.GetValue(billingAddress);
                         }
                         if (key.Key == 2)
@@ -750,11 +749,9 @@ namespace CytaDex
             var nav = new Image();
 
             var tapGestureRecognizer = new TapGestureRecognizer();
-            // Reassigned so the icon and title each get their own recognizer.
-            tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += (s, e) =>
             {
-                ((MainPage)((App)Application.Current).MainPage).IsPresented = true;
+                ((MainPage)Application.Current.MainPage).IsPresented = true;
             };
             nav.GestureRecognizers.Add(tapGestureRecognizer);
             nav.HorizontalOptions = LayoutOptions.Start;
@@ -774,7 +771,7 @@ namespace CytaDex
             tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += (s, e) =>
             {
-                ((MainPage)((App)Application.Current).MainPage).IsPresented = true;
+                ((MainPage)Application.Current.MainPage).IsPresented = true;
             };
             titleLabel.GestureRecognizers.Add(tapGestureRecognizer);
             naviga.Children.Add(titleLabel);

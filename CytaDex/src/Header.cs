@@ -73,7 +73,7 @@ namespace CytaDex
                 // Opens the side menu; this cast needs the app's main page to be a MainPage.
                 tapGestureRecognizer.Tapped +=(s, e) =>
                 {
-                    ((Application.Current as App).MainPage as MainPage).IsPresented = true;
+                    (Application.Current.MainPage as MainPage).IsPresented = true;
                 };
                 image.GestureRecognizers.Add(tapGestureRecognizer);
                 image.HorizontalOptions = LayoutOptions.Start;
@@ -92,7 +92,7 @@ namespace CytaDex
                 tapGestureRecognizer = new TapGestureRecognizer();
                 tapGestureRecognizer.Tapped += (s, e) =>
                 {
-                    ((Application.Current as App).MainPage as MainPage).IsPresented = true;
+                    (Application.Current.MainPage as MainPage).IsPresented = true;
                 };
                 image.GestureRecognizers.Add(tapGestureRecognizer);
                 header.Children.Add(image);
@@ -133,7 +133,7 @@ namespace CytaDex
                 tapGestureRecognizer = new TapGestureRecognizer();
                 tapGestureRecognizer.Tapped += (s, e) =>
                 {
-                    ((Application.Current as App).MainPage as MainPage).IsPresented = true;
+                    (Application.Current.MainPage as MainPage).IsPresented = true;
                 };
                 labelTitle.GestureRecognizers.Add(tapGestureRecognizer);
 
@@ -249,7 +249,7 @@ namespace CytaDex
                 // pops.
                 if (mainPage.Navigation.ModalStack.LastOrDefault().Title == "Lista Produse")
                 {
-                    for (int numModals = Application.Current.MainPage.Navigation.ModalStack.Count, currModal = 2; currModal > 0; currModal--)
+                    for (int currModal = 2; currModal > 0; currModal--)
                      {
                         await Application.Current.MainPage.Navigation.PopModalAsync(false);
                     }

@@ -14,7 +14,6 @@ namespace CytaDex
         int crtPosterIndex = 0;
         List<Banner> Banners; //lista banner-uri
         List<Xamarin.Forms.Image> BannersList; // lista de imagini din slider
-        HomeLayout HomeLayout;
         bool posterSlideIsActive = false;
         bool bannersReady = false;
 
@@ -44,12 +43,9 @@ namespace CytaDex
         public async Task<bool> GetHomeLayout()
         {
             BannersList = new List<Xamarin.Forms.Image>();
-
-            HomeLayout = new HomeLayout();
             REST r = new REST("homeLayout");
             HomeLayout Result = await r.GetHomeLayout();
             //get banner list
-            Banners = new List<Banner>();
             Banners = Result.Banners;
             if (Banners != null && Banners.Any())
             {
@@ -140,9 +136,7 @@ namespace CytaDex
             BannersList = new List<Xamarin.Forms.Image>();
             REST r = new REST("homebanners");
 
-            Banners = new List<Banner>();
-            List<Banner> Result = await r.GetBanners();
-            Banners = Result;
+            Banners = await r.GetBanners();
             if (Banners != null && Banners.Any())
             {
                 //secventa de imagini

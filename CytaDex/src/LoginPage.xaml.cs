@@ -37,7 +37,7 @@ namespace CytaDex
         {
             string userString = user.Text; //userString = userEntry value.
             string passString = pass.Text; //passString = passEntry value.
-                                           //Building the POST form, so the password stays out of the URL.
+            //Building the POST form, so the password stays out of the URL.
             var form = new Dictionary<string, string> { { "password", passString ?? "" }, { "email", userString ?? "" } };
             var content = await new REST("login").PostForm(form); //Posting the form and reading the response as a string.
             if (content == null) //The request failed and the user has been told.
@@ -45,7 +45,7 @@ namespace CytaDex
                 return;
             }
 
-            if (content.ToString() == "OK") //Check if the result is OK.
+            if (content == "OK") //Check if the result is OK.
             {
                 await DisplayAlert("Login", "Login Ok!", "Ok");
 

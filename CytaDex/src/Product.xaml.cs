@@ -73,7 +73,6 @@ namespace CytaDex
 
             produse = await new REST("product", "id=" + id).GetProductsList();
             Label ProductName = new Label();
-            BoxView Linie = new BoxView();
             Image ProdImage = new Image();
 
             if (produse.Any())
@@ -114,11 +113,8 @@ namespace CytaDex
                 main_content.Children.Add(new Label { Text = item.TextLivrare, FontAttributes = FontAttributes.Bold }); 
                 main_content.Children.Add(new Label { Text = "Cod produs: " + item.Sku });
 
-                StackLayout ActionsStack=new StackLayout() {Orientation=StackOrientation.Horizontal};
-                Button button = new Button();
-                ActionsStack = new StackLayout() { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand };
-                button = new Button()
-
+                StackLayout ActionsStack = new StackLayout() { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand };
+                Button button = new Button()
                 {
                     Text = "Favorite",
                     HorizontalOptions = LayoutOptions.FillAndExpand,

@@ -29,7 +29,6 @@ namespace CytaDex
                 StackLayout left_side = new StackLayout();
                 StackLayout right_side = new StackLayout();
                 TapGestureRecognizer tg = new TapGestureRecognizer();
-                int xi = 1;
                 foreach (Products prod in products)
                 {
                     bg = new StackLayout { Orientation = StackOrientation.Horizontal };
@@ -109,7 +108,6 @@ namespace CytaDex
 
                     main_content.Children.Add(bg);
                     main_content.Children.Add(new BoxView { HeightRequest = 1, BackgroundColor = Color.LightGray });
-                    xi++;
 
                 }
             }

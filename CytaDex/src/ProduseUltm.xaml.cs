@@ -24,7 +24,7 @@ namespace CytaDex{
         }
       
         private async void GetProdNew(){
-            string _start = $"start={_startPage.ToString()}";
+            string _start = $"start={_startPage}";
             var rest = new REST("products_new", _start);
             var list = await rest.GetProductsList();
             ShowProducts(list);

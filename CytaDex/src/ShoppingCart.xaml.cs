@@ -77,10 +77,8 @@ namespace CytaDex
             var children = g.Children.ToList();
             foreach (SC p in App.SCitems)
             {
-                List<Products> products = new List<Products>();
-
                 var resultProduct = new REST("product", "id=" + p.Id);
-                products = await resultProduct.GetProductsList();
+                List<Products> products = await resultProduct.GetProductsList();
                 // A product the service no longer sends, or could not send, gets no line, as in
                 // GetTotal.
                 Products prod = products.FirstOrDefault();
@@ -153,7 +151,7 @@ namespace CytaDex
                     {
                         // Removal uses the row of the tapped image at tap time, not the captured
                         // rows value, because earlier removals shift rows up.
-                        CytaDex.App.SCitems.Remove(p);
+                        App.SCitems.Remove(p);
 
                         button = (Image)s;
                         row = Grid.GetRow(button);
@@ -188,7 +186,7 @@ namespace CytaDex
                 }
                 // The total sums CarouselPrice, parsed with the invariant culture so "12.50" reads
                 // the same on every device. The row label shows SpecialPrice or Price instead.
-                total = total + (float.Parse(prod.CarouselPrice, CultureInfo.InvariantCulture)) * p.Q;
+                total = total + float.Parse(prod.CarouselPrice, CultureInfo.InvariantCulture) * p.Q;
 
                 var line = new BoxView
                 {
@@ -347,7 +345,7 @@ namespace CytaDex
                 List<Products> products = JsonConvert.DeserializeObject<List<Products>>(content);
                 foreach (var prod in products)
                 {
-                    Total = Total + (float.Parse(prod.CarouselPrice, CultureInfo.InvariantCulture)) * p.Q;
+                    Total = Total + float.Parse(prod.CarouselPrice, CultureInfo.InvariantCulture) * p.Q;
                 }
             }
                 return Math.Round(Total, 2);

@@ -37,7 +37,7 @@ namespace CytaDex{
         }
         
         private async void GetSubCategories(){
-            REST sc = new REST("sub_category", $"id={_id.ToString()}");
+            REST sc = new REST("sub_category", $"id={_id}");
             List<SubCategories> scList = await sc.GetSubCategories();
 
             Label name = new Label();
